@@ -1,0 +1,20 @@
+using UnityEngine;
+
+//permet de mettre le UIROOT a l'echelle et pas en une position fixe pour le resize de camera
+public class uiroot2 : MonoBehaviour {
+
+	public int minWidth;
+	public int minHeight;
+	// Use this for initialization
+	void Start () {
+		foreach(UIRoot r in UIRoot.list){
+			// The height that keeps minWidth visible at this screen ratio, never less than
+			// minHeight. For example, 1920*640/1080 gives 1137.
+			int prpW=Screen.height*minWidth/Screen.width;
+			if(prpW<minHeight)prpW=minHeight;
+			r.manualHeight=prpW;
+			r.scalingStyle=UIRoot.Scaling.FixedSize;
+		}
+	}
+	
+}
