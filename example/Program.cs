@@ -124,7 +124,7 @@ public static class Program
 			PrintGrid(si);
 		List<UIWidget> widgets = Engine.Objects.Where(Shown).Select(g => g.GetComponent<UIWidget>())
 			.Where(w => w != null && w.enabled && NGUITools.FindInParents<CaseScript>(w.gameObject) == null).ToList();
-		Console.WriteLine("labels: " + string.Join(" | ", widgets.OfType<UILabel>().Where(l => l.GetComponent<buttonScript>() == null && l.transform.parent.GetComponentInChildren<buttonScript>() == null)
+		Console.WriteLine("labels: " + string.Join(" | ", widgets.OfType<UILabel>().Where(l => !l.transform.parent.name.StartsWith("digit "))
 			.Select(l => l.text.Replace("\n", "\\n"))));
 		Console.WriteLine("pictures: " + string.Join(", ", widgets.OfType<UITexture>().Where(t => t.mainTexture != null).Select(t => t.mainTexture.name)));
 		UISprite button = widgets.OfType<UISprite>().FirstOrDefault(s => s.GetComponent<Btn>() != null && s.GetComponent<SelectColor>() == null);

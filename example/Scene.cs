@@ -303,10 +303,12 @@ public class Scene
 		tf.format = "about_text";
 		tf.param1 = "Sudoku II";
 		tf.lbl = aboutText;
-		Btn privacy = Button(ap, "Privacy policy", m, "OnPrivacyPolicy", 0, -200);
-		GameObject privacyText = privacy.transform.parent.FindChild("Privacy policy text").gameObject;
-		privacyText.AddComponent<BoxCollider>();
-		privacyText.AddComponent<textCollide>();
+		UILabel privacy = Label(Obj("privacy", ap, 0, -200), "Privacy policy", "Privacy policy");
+		privacy.gameObject.AddComponent<BoxCollider>();
+		privacy.gameObject.AddComponent<textCollide>();
+		Btn link = privacy.gameObject.AddComponent<Btn>();
+		link.g = m;
+		link.funname = "OnPrivacyPolicy";
 		Button(ap, "Close", m, "CloseAbout", 0, -300);
 		UIViewport vp = about.AddComponent<UIViewport>();
 		vp.sourceCamera = background.GetComponent<Camera>();
