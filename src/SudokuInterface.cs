@@ -515,7 +515,8 @@ public class SudokuInterface : MonoBehaviour {
 				
 				
 				// Given digits are written only once per puzzle, after both generation results are
-				// ready; the same pass saves the board, and filled is cleared again in Start.
+				// ready; the same pass saves the board and checks it again now that the givens are
+				// in, and filled is cleared again in Start.
 				if (!filled) {
 					b.save (prefKey);
 					for (int i=0; i<b.size; ++i) {
@@ -528,6 +529,7 @@ public class SudokuInterface : MonoBehaviour {
 						}
 					}
 					filled = true;
+					toValidate = true;
 				}
 			
 				if (!demo) {
