@@ -49,15 +49,15 @@ public static class Program
 		for (int i = 0; i < Math.Round(seconds * 60) && !Engine.quitRequested; i++) Engine.Frame();
 	}
 
+	// The UI camera that is on and draws the object's layer, as NGUI finds it.
 	static UICamera ScreenOf(GameObject g)
 	{
-		for (Transform t = g.transform; t != null; t = t.parent)
-			if (t.GetComponent<UICamera>() != null) return t.GetComponent<UICamera>();
-		return null;
+		Camera cam = NGUITools.FindCameraForLayer(g.layer);
+		return cam == null ? null : cam.GetComponent<UICamera>();
 	}
 
-	// As NGUI lets a tap through: an active object with an enabled collider, under a camera that
-	// is on and whose eventReceiverMask holds the object's layer.
+	// As NGUI lets a tap through: an active object with an enabled collider, seen by a UI camera
+	// whose eventReceiverMask holds the object's layer.
 	static bool Tappable(GameObject g)
 	{
 		BoxCollider b = g.GetComponent<BoxCollider>();
@@ -66,23 +66,18 @@ public static class Program
 			&& (cam.eventReceiverMask & (1 << g.layer)) != 0;
 	}
 
-	// NAME is an object's name, or names of its ancestors and its own joined by '/'.
+	// NAME is an object's name, or its screen's name and its own joined by '/'.
 	static GameObject Find(string name)
 	{
-		string[] parts = name.Split('/');
-		List<GameObject> found = Engine.Objects.Where(g => g.name == parts[parts.Length - 1] && g.activeInHierarchy && Under(g, parts)).ToList();
+		int cut = name.IndexOf('/');
+		string screen = cut < 0 ? null : name.Substring(0, cut), own = name.Substring(cut + 1);
+		List<GameObject> found = Engine.Objects.Where(g => g.name == own && g.activeInHierarchy
+			&& (screen == null || (ScreenOf(g) != null && ScreenOf(g).name == screen))).ToList();
 		List<GameObject> tappable = found.Where(Tappable).ToList();
 		if (tappable.Count > 0) found = tappable;
 		if (found.Count == 1) return found[0];
 		Console.WriteLine(found.Count == 0 ? "no " + name + " on screen" : name + " is ambiguous: say SCREEN/" + name);
 		return null;
-	}
-	static bool Under(GameObject g, string[] parts)
-	{
-		int i = parts.Length - 2;
-		for (Transform t = g.transform.parent; t != null && i >= 0; t = t.parent)
-			if (t.name == parts[i]) i--;
-		return i < 0;
 	}
 
 	static void Tap(string name)
@@ -118,12 +113,12 @@ public static class Program
 	static void Print()
 	{
 		Console.WriteLine("state: " + UIManager.instance.state);
-		var screens = Camera.allCameras.Where(c => c.gameObject.GetComponentsInChildren<UIWidget>().Any(w => w.enabled)).Select(c => c.name);
+		List<UIWidget> widgets = Engine.Objects.Where(Shown).Select(g => g.GetComponent<UIWidget>()).Where(w => w != null && w.enabled).ToList();
+		var screens = Camera.allCameras.Where(c => widgets.Any(w => ScreenOf(w.gameObject).gameObject == c.gameObject)).Select(c => c.name);
 		Console.WriteLine("screens: " + string.Join(", ", screens));
 		foreach (SudokuInterface si in Engine.Objects.Select(g => g.GetComponent<SudokuInterface>()).Where(s => s != null && Shown(s.gameObject)))
 			PrintGrid(si);
-		List<UIWidget> widgets = Engine.Objects.Where(Shown).Select(g => g.GetComponent<UIWidget>())
-			.Where(w => w != null && w.enabled && NGUITools.FindInParents<CaseScript>(w.gameObject) == null).ToList();
+		widgets = widgets.Where(w => NGUITools.FindInParents<CaseScript>(w.gameObject) == null).ToList();
 		Console.WriteLine("labels: " + string.Join(" | ", widgets.OfType<UILabel>().Where(l => !l.transform.parent.name.StartsWith("digit "))
 			.Select(l => l.text.Replace("\n", "\\n"))));
 		Console.WriteLine("pictures: " + string.Join(", ", widgets.OfType<UITexture>().Where(t => t.mainTexture != null).Select(t => t.mainTexture.name)));

@@ -162,7 +162,10 @@ public class Scene
 		manager.bg.transform.localScale = new Vector3(960, 1600, 1);
 
 		GameObject home = Screen("home", true, out manager.cameraHome);
-		manager.homePanel = Panel(home, "home panel");
+		// The home panel sits beside the cameras, drawn by the home camera through its layer: it
+		// still fades out when a game starts while the home camera is already off.
+		manager.homePanel = Panel(Obj("home layer", m), "home panel");
+		manager.homePanel.gameObject.layer = home.layer;
 		GameObject hp = manager.homePanel.gameObject;
 		Label(hp, "title", "Sudoku II", true, 0, 340);
 		manager.homeSudokuManager = Grid(hp, "home grid", true, null);

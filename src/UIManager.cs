@@ -459,7 +459,7 @@ public class UIManager : MonoBehaviour
             cameraNewGame.gameObject.SetActive(false);
             enableCamerasHomeGame();
             chrono.resume();
-        }, State.InGame);
+        }, cameraHome.gameObject.activeSelf ? State.Home : State.InGame);
 	}
 
     void UIOnPauseIngame()
