@@ -315,7 +315,7 @@ public class Scene
 		Button(ap, "Close", m, "CloseAbout", 0, -300);
 		UIViewport vp = about.AddComponent<UIViewport>();
 		vp.sourceCamera = background.GetComponent<Camera>();
-		vp.topLeft = Obj("top left", about, -240, 400).transform;
+		vp.topLeft = Obj("top left", about, -240, 300).transform;
 		vp.bottomRight = Obj("bottom right", about, 240, -400).transform;
 
 		GameObject quit = Screen("quit", false, out manager.cameraExit);

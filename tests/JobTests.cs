@@ -239,7 +239,8 @@ public class JobTests
 			Assert.Contains("plugin: submitAchievement com.renrivan.game.Sudoku2.sudoku_ultimateEasy", log);
 			Assert.Contains("plugin: submitScore leaderboard_easy 1", log);
 			int clock = p.Clock;
-			Assert.Equal(clock, p.Do("wait 2") == null ? 0 : p.Clock);
+			p.Do("wait 2");
+			Assert.Equal(clock, p.Clock);
 			Assert.Contains("Next game", p.Taps);
 			p.Do("tap Next game", "wait 1");
 			Assert.Equal("InGame", p.State);
