@@ -92,6 +92,7 @@ public class JobTests
 			for (int v = 1; v <= 9; v++) Assert.Equal(!Board.Free(cells, i, v), digits.Contains(v + "-"));
 			p.Do("tap " + d);
 			Assert.Equal("[+" + d + "]", p.Grid()[i]);
+			Assert.Contains("same digit " + cells.Count(c => Board.Given(c) && Board.Digit(c) == d) + ",", p.Screen);
 			int other = d % 9 + 1;
 			p.Do("tap " + other);
 			Assert.Matches("^\\[[+!]" + other + "\\]$", p.Grid()[i]);

@@ -56,34 +56,37 @@ public abstract class UITweener : MonoBehaviour
 		f -= 2.625f / 2.75f;
 		return 7.5625f * f * f + 0.984375f;
 	}
-
-	protected static Vector3 Lerp(Vector3 a, Vector3 b, float f) { return a + (b - a) * f; }
 }
 
-public class TweenPosition : UITweener
+/// <summary>Moves a vector of the transform: its position or its scale.</summary>
+public abstract class TweenVector : UITweener
 {
-	Vector3 from, to;
+	protected Vector3 from, to;
+	protected abstract Vector3 value { get; set; }
+	protected override void From() { from = value; }
+	protected override void Sample(float f) { value = from + (to - from) * f; }
+}
+
+public class TweenPosition : TweenVector
+{
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
 	{
 		TweenPosition t = Begin<TweenPosition>(go, duration);
 		t.to = pos;
 		return t;
 	}
-	protected override void From() { from = transform.localPosition; }
-	protected override void Sample(float f) { transform.localPosition = Lerp(from, to, f); }
+	protected override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 }
 
-public class TweenScale : UITweener
+public class TweenScale : TweenVector
 {
-	Vector3 from, to;
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
 	{
 		TweenScale t = Begin<TweenScale>(go, duration);
 		t.to = scale;
 		return t;
 	}
-	protected override void From() { from = transform.localScale; }
-	protected override void Sample(float f) { transform.localScale = Lerp(from, to, f); }
+	protected override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 }
 
 /// <summary>Fades the widget on the object, or else the panel on it.</summary>
