@@ -126,9 +126,8 @@ public static class Program
 		UILabel shadowed = widgets.OfType<UILabel>().FirstOrDefault(l => l.effectStyle == UILabel.Effect.Shadow);
 		Console.WriteLine("colours: buttons " + (button == null ? "-" : Hex(button.color)) + ", shadows " + (shadowed == null ? "-" : Hex(shadowed.effectColor)));
 		Console.WriteLine("fonts: " + string.Join(", ", Engine.Objects.Select(g => g.GetComponent<UIFont>()).Where(f => f != null && f.replacement != null).Select(f => f.name + "=" + f.replacement.name)));
-		List<string> taps = Engine.Objects.Where(g => Tappable(g) && g.GetComponent<CaseScript>() == null).Select(g => g.name).ToList();
-		Console.WriteLine("tap: " + string.Join(", ", Engine.Objects.Where(g => Tappable(g) && g.GetComponent<CaseScript>() == null)
-			.Select(g => taps.Count(n => n == g.name) > 1 ? ScreenOf(g).name + "/" + g.name : g.name)));
+		List<GameObject> taps = Engine.Objects.Where(g => Tappable(g) && g.GetComponent<CaseScript>() == null).ToList();
+		Console.WriteLine("tap: " + string.Join(", ", taps.Select(g => taps.Count(t => t.name == g.name) > 1 ? ScreenOf(g).name + "/" + g.name : g.name)));
 	}
 
 	// Given digits plain, the player's digits +N, digits in error !N, pencil marks (N..) with an

@@ -211,14 +211,6 @@ public class JobTests
 		}
 	}
 
-	static void SolveByHand(Player p)
-	{
-		string[] cells = p.Grid();
-		int[] sol = Board.Solve(cells);
-		for (int i = 0; i < 81; i++)
-			if (cells[i] == ".") { p.Do("tap case " + i); p.Do("tap " + sol[i]); }
-	}
-
 	[Fact]
 	public void SolvingShowsGoodJobCountsSendsScoresAndDeletesTheSavedGame()
 	{

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Object> toDestroy = new List<Object>();
-		internal static int nextOrder;
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();

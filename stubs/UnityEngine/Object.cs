@@ -87,7 +87,6 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject go;
-		internal int order;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
@@ -136,7 +135,6 @@ namespace UnityEngine
 		readonly Transform transform_;
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -161,7 +159,6 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(t);
 			c.go = this;
-			c.order = Engine.nextOrder++;
 			components.Add(c);
 			Engine.components.Add(c);
 			if (refresh && c is MonoBehaviour) ((MonoBehaviour)c).Refresh();
