@@ -113,7 +113,7 @@ public class Sudoku
         if (nvalues != n)
             yield return false;
         int npos = 2;
-        while (npos <= 9)
+        while (npos <= zones[0].cases.Length)
         {
             for (int i = 0; i < cases.Length; i++)
             {
@@ -162,7 +162,7 @@ public class Sudoku
         if (nvalues != n)
             yield return false;
         int npos = 2;
-        while (npos <= 9)
+        while (npos <= zones[0].cases.Length)
         {
             for (int j = 0; j < cases.Length; j++)
             {

@@ -70,6 +70,20 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void ASixteenGridBranchesOnCellsOfMoreThanNineCandidates()
+	{
+		var open = new Sudoku();
+		open.square(4);
+		Assert.Equal(2, Count(open));
+		var empty = new Sudoku();
+		empty.square(4);
+		Sudoku full = Run<Sudoku>(cb => empty.solveRandom(cb));
+		Assert.NotNull(full);
+		foreach (Sudoku.Zone z in full.zones)
+			Assert.Equal(Enumerable.Range(1, 16), z.cases.Select(c => c.getValue()).OrderBy(v => v));
+	}
+
+	[Fact]
 	public void RemovingCluesKeepsOneSolutionAndRemoveMaxSymKeepsThePairs()
 	{
 		Sudoku full = Solved();
