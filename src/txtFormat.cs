@@ -32,9 +32,9 @@ public class txtFormat : MonoBehaviour {
 		// Each parameter is itself translated before it replaces its %n$s marker; a key missing
 		// from the table throws.
 		string s = TextManager.translate[this.format];
-		if( param1!=null){s = s.Replace("%1$s", TextManager.translate[param1]);}
-		if( param2!=null){s = s.Replace("%2$s", TextManager.translate[param2]);}
-		if( param3!=null){s = s.Replace("%3$s", TextManager.translate[param3]);}
+		if(!string.IsNullOrEmpty(param1)){s = s.Replace("%1$s", TextManager.translate[param1]);}
+		if(!string.IsNullOrEmpty(param2)){s = s.Replace("%2$s", TextManager.translate[param2]);}
+		if(!string.IsNullOrEmpty(param3)){s = s.Replace("%3$s", TextManager.translate[param3]);}
 		lbl.text= s;
 	}
 }

@@ -86,6 +86,15 @@ public class SceneTests
 	}
 
 	[Fact]
+	public void TheAboutTextSkipsParametersLeftEmptyAsUnitySavesThem()
+	{
+		txtFormat about = SceneFixture.Named("about text").GetComponent<txtFormat>();
+		about.lbl.text = about.param2 = about.param3 = "";
+		about.Start();
+		Assert.StartsWith("Sudoku II\\nA sudoku", about.lbl.text);
+	}
+
+	[Fact]
 	public void DisableCamerasTurnsOffMouseAndTouchOnEveryUICamera()
 	{
 		Common.DisableCameras();
