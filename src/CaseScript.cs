@@ -176,6 +176,7 @@ public class CaseScript : MonoBehaviour {
 		// new one.
 		if (this.pref != null) this.pref.release();
         this.pref = Common.GetPref(pref + "_case_bools" + indice);
+		lastBool = -1;
 
 		// Bit layout: bit 1 is forceHint and bits 2 to 10 are marks 1 to 9. For example 0x14 means
 		// marks 1 and 3.

@@ -281,8 +281,9 @@ public class UIManager : MonoBehaviour
             cameraExit.eventReceiverMask = m;
             cameraExit.gameObject.SetActive(false);
 			enableCamerasHomeGame();
+			if (cameraGoodJob.gameObject.activeSelf) cameraGame.eventReceiverMask = 0;
 
-		}, State.Home);
+		}, cameraGoodJob.gameObject.activeSelf ? State.GoodJob : State.Home);
 	}
 
 	void OnNews () {
@@ -333,9 +334,8 @@ public class UIManager : MonoBehaviour
             cameraAbout.eventReceiverMask = m;
             cameraAbout.gameObject.SetActive(false);
             enableCamerasHomeGame();
-            // The clock is resumed even when About was opened from home; resume returns at once if
-            // the clock was never paused.
-            chrono.resume();
+            // The clock stays paused while home is shown; Play resumes it.
+            if (!cameraHome.gameObject.activeSelf) chrono.resume();
 			onclose();
         }, state == State.AboutHome ? State.Home : State.InGame);
     }
@@ -357,7 +357,7 @@ public class UIManager : MonoBehaviour
                 cameraSettings.eventReceiverMask = m;
                 cameraSettings.gameObject.SetActive(false);
                 enableCamerasHomeGame();
-                chrono.resume();
+                if (!cameraHome.gameObject.activeSelf) chrono.resume();
 				onclose();
         }, state == State.SettingsHome ? State.Home : State.InGame);
     }
@@ -458,7 +458,7 @@ public class UIManager : MonoBehaviour
             cameraNewGame.eventReceiverMask = m;
             cameraNewGame.gameObject.SetActive(false);
             enableCamerasHomeGame();
-            chrono.resume();
+            if (!cameraHome.gameObject.activeSelf) chrono.resume();
         }, cameraHome.gameObject.activeSelf ? State.Home : State.InGame);
 	}
 

@@ -234,7 +234,9 @@ public class JobTests
 			int clock = p.Clock;
 			p.Do("wait 2");
 			Assert.Equal(clock, p.Clock);
-			Assert.Contains("Next game", p.Taps);
+			p.Do("back", "back", "wait 1");
+			Assert.Equal("GoodJob", p.State);
+			Assert.Equal(new[] { "Next game" }, p.Taps);
 			p.Do("tap Next game", "wait 1");
 			Assert.Equal("InGame", p.State);
 			Assert.Contains(".", p.Grid());
@@ -269,6 +271,24 @@ public class JobTests
 			Assert.Contains("coloured zone cells 36", p.Screen);
 			Assert.InRange(p.Clock, clock, clock + 2);
 		}
+		int[] tried;
+		int k;
+		using (var p = new Player())
+		{
+			prefs = p.Prefs;
+			p.Play();
+			tried = Enumerable.Range(0, 81).Where(i => p.Grid()[i] == ".").Take(10).ToArray();
+			foreach (int i in tried) p.Do("tap case " + i, "tap 5");
+			p.Do("back", "tap pause/New game", "tap Classic", "wait 1");
+			k = tried.First(i => p.Grid()[i] == ".");
+			p.Do("tap case " + k, "tap 5");
+			p.Quit();
+		}
+		using (var p = new Player(prefs))
+		{
+			p.Play();
+			Assert.Contains("5", p.Grid()[k]);
+		}
 	}
 
 	[Fact]
@@ -289,6 +309,9 @@ public class JobTests
 			Assert.Equal(counted, p.Clock);
 			p.Do("tap Close", "wait 1");
 			Assert.InRange(p.Clock, counted + 1, counted + 2);
+			counted = p.Clock;
+			p.Do("back", "tap Home", "wait 1", "tap Settings", "tap Close", "tap New game", "tap Close", "wait 5", "tap Play", "wait 1");
+			Assert.InRange(p.Clock, counted, counted + 3);
 		}
 	}
 
