@@ -103,15 +103,15 @@ public class Achiev : MonoBehaviour {
 		
 		// The leaderboard receives the running solve count as the score.
 		numSudoku[0].OnChange += delegate(int old, int score) {
-			PluginScript.Instance.submitScore(leaderboardEasy, score);
+			if (PluginScript.Instance != null) PluginScript.Instance.submitScore(leaderboardEasy, score);
 		};
 		
 		numSudoku[1].OnChange += delegate(int old, int score) {
-			PluginScript.Instance.submitScore(leaderboardMedium, score);
+			if (PluginScript.Instance != null) PluginScript.Instance.submitScore(leaderboardMedium, score);
 		};
 		
 		numSudoku[2].OnChange += delegate(int old, int score) {
-			PluginScript.Instance.submitScore(leaderboardHard, score);
+			if (PluginScript.Instance != null) PluginScript.Instance.submitScore(leaderboardHard, score);
 		};
 	}
 	

@@ -28,6 +28,9 @@ public class BaseSpawner : MonoBehaviour {
             r.toDifficulty(b.difficulty);
             b.result = r.result;
             b.empty = r.empty;
+            if (generateurs[(int)b.mode].task == null) {
+                generateurs[(int)b.mode].AddTaskGenerate();
+            }
         } else {
             topeuple.Add(b);
             prio = (int)(b.mode);

@@ -29,7 +29,7 @@ public class CheckBoxScript : MonoBehaviour
             manager = FindObjectOfType(typeof(UIManager)) as UIManager;
         }
         preference = Common.GetPref(pref);
-        spriteRoot = sprite.spriteName;
+        spriteRoot = sprite == null ? string.Empty : sprite.spriteName;
         spriteRoot = Common.suffixesImageName(spriteRoot, out suffix1, out suffix2);
     }
     

@@ -204,6 +204,7 @@ public class Common : MonoBehaviour {
 	
 	void savePrefs() {
         saved = true;
+        if (prefs == null) prefs = new List<DelayedPref>();
         List<DelayedPref> newlist = new List<DelayedPref>();
         foreach (DelayedPref pr in prefs) {
             // Writes only values changed since the previous save. Prefs no longer referenced are

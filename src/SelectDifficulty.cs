@@ -29,7 +29,11 @@ public class SelectDifficulty : Btn
         // Only the button whose value matches the saved choice clicks itself, which also restores
         // Constants.difficulty and the highlight.
         if (pref.v == id)
+        {
+            silent(true);
             OnClick();
+            silent(false);
+        }
     }
 
     public override void OnClick()

@@ -16,6 +16,7 @@ public class collidLike : MonoBehaviour {
 			thisCollider=gameObject.GetComponent<BoxCollider>();
 		}
 		//while the otherCollider is defined our boxCollider will try to imitate its propreties
+		if(otherCollider==null) return;
 		thisCollider.center=transform.InverseTransformPoint(otherCollider.gameObject.transform.TransformPoint(otherCollider.center));
 		// The size is treated as a point and transformed, with the origin subtracted, so rotation
 		// between the two objects affects the result and it can come out negative.
