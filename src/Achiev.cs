@@ -66,12 +66,12 @@ public class Achiev : MonoBehaviour {
 	public string leaderboardHard;
 	void Start () {
 		//OPTIONS PREF
-		numSudoku = new DelayedPref[3];
+		numSudoku = new DelayedPref[(int)Difficulty.Length];
 		numSudoku[0] = Common.GetPref("num sudoku easy");
 		numSudoku[1] = Common.GetPref("num sudoku medium");
 		numSudoku[2] = Common.GetPref("num sudoku hard");
 		
-		sudoku_ultimate = new DelayedPref[3];
+		sudoku_ultimate = new DelayedPref[(int)Difficulty.Length];
 		sudoku_ultimate[0] = Common.GetPref("sudoku_ultimate easy");
 		sudoku_ultimate[1] = Common.GetPref("sudoku_ultimate medium");
 		sudoku_ultimate[2] = Common.GetPref("sudoku_ultimate hard");

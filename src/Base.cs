@@ -133,7 +133,7 @@ public class Base
         Debug.Log("to difficulty " + d);
         // A difficulty whose value is 0 gives 6 rounds, 1 gives 3, and 2 gives none. Values above
         // 2 give a negative count, so nothing is revealed.
-        int rel = (2 - ((int)d)) * 3;
+        int rel = ((int)Difficulty.Hard - (int)d) * 3;
         int i;
         for (i = 0; i < rel; i++)
         {

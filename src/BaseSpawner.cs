@@ -47,10 +47,10 @@ public class BaseSpawner : MonoBehaviour {
             topeuple = new List<Base>();
         }
         prio = -1;
-        generateurs = new Base[4];
-        // Four slots, one per GameMode value cast to int. A mode whose value is 4 or more would
+        generateurs = new Base[(int)GameMode.Length];
+        // One slot per GameMode value cast to int. A mode whose value is Length or more would
         // index past both arrays.
-        stack = new List<Base>[4];
+        stack = new List<Base>[(int)GameMode.Length];
         for (int i = 0; i < generateurs.Length;++i) {
             generateurs[i] = new Base((GameMode)i, this);
             generateurs[i].AddTaskGenerate();
