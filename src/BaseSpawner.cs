@@ -73,7 +73,8 @@ public class BaseSpawner : MonoBehaviour {
                 topeuple[i].s = b.s;
                 topeuple[i].toDifficulty(topeuple[i].difficulty);
                 topeuple.RemoveAt(i);
-                Base bbb = new Base(b);
+                // Gives b fresh futures, so the request just served keeps the ones it took.
+                new Base(b);
                 b.AddTaskGenerate();
                 // The next priority is the mode of the oldest request still waiting, or none.
                 prio = topeuple.Count == 0 ? -1 : (int)(topeuple[0].mode);

@@ -346,7 +346,7 @@ public class CaseScript : MonoBehaviour {
 				for (int i = 0; i < 9; ++i)
 				{
 					if (propositions[i].enabled)
-						curValue |= (1 << (i & 31));
+						curValue |= 1 << i;
 				}
 			}
 			else

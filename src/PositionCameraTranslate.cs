@@ -17,8 +17,7 @@ public class PositionCameraTranslate : MonoBehaviour {
 	}
 	
 	void Update () {
-		Vector3 pos = reference.transform.position;
-		pos = reference.transform.TransformPoint(dec0);
+		Vector3 pos = reference.transform.TransformPoint(dec0);
 		
 		pos=camera0.GetComponent<Camera>().WorldToScreenPoint(pos);
 		// The z value from WorldToScreenPoint is kept as the depth for the other camera.

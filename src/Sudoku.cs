@@ -577,7 +577,7 @@ public class Sudoku
             sudoku = s;
             this.index = index;
             // Bit k stands for value k + 1. For n = 9 this gives 511, all nine values allowed.
-            possibilites = 0u + (1u << n) - 1u;
+            possibilites = (1u << n) - 1u;
             zones = new Zone[nzones];
             nvalide = n;
         }

@@ -92,7 +92,7 @@ public class TextScale : MonoBehaviour {
 		if(collider!=null)find*=relativeMargin;
 		transform.localScale=(find)*Vector3.up+(find)*Vector3.right+Vector3.forward;
 		if(debug)Debug.Log("---------");
-		if(collider!=null)collider.enabled=colf;;
+		if(collider!=null)collider.enabled=colf;
 	}
 	/// <summary>
 	/// Bisects the scale between f1 and f2 over n-1 steps, checking whether the point v stays
