@@ -6,7 +6,7 @@ public class Achiev : MonoBehaviour {
 	/// Links one achievement to a stored counter and reports each change of that counter to the
 	/// game service.
 	/// </summary>
-	public class T {
+	public class Achievement {
 		public string name;
 		public DelayedPref p;
 
@@ -14,7 +14,7 @@ public class Achiev : MonoBehaviour {
 		public int previous_percent;
 		public int previous_value;
 		
-		public T(string n, int m, DelayedPref p) {
+		public Achievement(string n, int m, DelayedPref p) {
 			name = n;
 			max_value = m;
 			
@@ -26,19 +26,19 @@ public class Achiev : MonoBehaviour {
 			this.previous_value = p.v;
 		}
 		
-		void Update(int exv, int k) {
+		void Update(int exv, int value) {
 			// Integer percent; max_value must not be zero. For example, 5 of 10 gives 50.
-			int new_percent = 100 * k / max_value;
+			int new_percent = 100 * value / max_value;
 			
 			if (PluginScript.Instance != null) {
-				int delta = k - this.previous_value;
+				int delta = value - this.previous_value;
 				
 				// Single-step achievements are unlocked outright on any nonzero value, so repeated
 				// changes resubmit the unlock.
-				if (max_value == 1 && k != 0) { 
+				if (max_value == 1 && value != 0) { 
                        		PluginScript.Instance.submitAchievement(name);
             	} else if (delta != 0) {
-						Debug.Log ("ANDROID Achievement " + name + " is " + k + " with delta = " + delta);
+						Debug.Log ("ANDROID Achievement " + name + " is " + value + " with delta = " + delta);
                        		PluginScript.Instance.submitAchievementIncrement(name, delta);
             	}
 			}
@@ -46,13 +46,13 @@ public class Achiev : MonoBehaviour {
 			// Updated even when there is no plugin instance, so changes made then are never sent
 			// later.
 			this.previous_percent = new_percent;
-			this.previous_value = k;	
+			this.previous_value = value;	
 		}
 
 	}
 	
 	
-	public T[] achievements;
+	public Achievement[] achievements;
 	public static DelayedPref[] numSudoku;
 	public static DelayedPref[] sudoku_ultimate;
 	public static DelayedPref facebook;
@@ -81,24 +81,24 @@ public class Achiev : MonoBehaviour {
 		
 		// Several entries share one counter, so one solve advances the 1, 10 and 100 goals
 		// together.
-		achievements = new T[] {
-			new T(Common.package_name + ".Facebook", 1, facebook),
-			new T(Common.package_name + ".Share", 1, share),
+		achievements = new Achievement[] {
+			new Achievement(Common.package_name + ".Facebook", 1, facebook),
+			new Achievement(Common.package_name + ".Share", 1, share),
 			
 			//SOLVE 1 PUZZLE and 10 and 100
-			new T(Common.package_name + ".solve1SudokusEasy", 1, numSudoku[0]),
-			new T(Common.package_name + ".solve1SudokusMedium", 1, numSudoku[1]),
-			new T(Common.package_name + ".solve1SudokusHard", 1, numSudoku[2]),
-			new T(Common.package_name + ".solve10SudokusEasy", 10, numSudoku[0]),
-			new T(Common.package_name + ".solve10SudokusMedium", 10, numSudoku[1]),
-			new T(Common.package_name + ".solve10SudokusHard", 10, numSudoku[2]),
-			new T(Common.package_name + ".solve100SudokusEasy", 100, numSudoku[0]),
-			new T(Common.package_name + ".solve100SudokusMedium", 100, numSudoku[1]),
-			new T(Common.package_name + ".solve100SudokusHard", 100, numSudoku[2]),
+			new Achievement(Common.package_name + ".solve1SudokusEasy", 1, numSudoku[0]),
+			new Achievement(Common.package_name + ".solve1SudokusMedium", 1, numSudoku[1]),
+			new Achievement(Common.package_name + ".solve1SudokusHard", 1, numSudoku[2]),
+			new Achievement(Common.package_name + ".solve10SudokusEasy", 10, numSudoku[0]),
+			new Achievement(Common.package_name + ".solve10SudokusMedium", 10, numSudoku[1]),
+			new Achievement(Common.package_name + ".solve10SudokusHard", 10, numSudoku[2]),
+			new Achievement(Common.package_name + ".solve100SudokusEasy", 100, numSudoku[0]),
+			new Achievement(Common.package_name + ".solve100SudokusMedium", 100, numSudoku[1]),
+			new Achievement(Common.package_name + ".solve100SudokusHard", 100, numSudoku[2]),
 			
-			new T(Common.package_name + ".sudoku_ultimateEasy", 1, sudoku_ultimate[0]),
-			new T(Common.package_name + ".sudoku_ultimateMedium", 1, sudoku_ultimate[1]),
-			new T(Common.package_name + ".sudoku_ultimateHard", 1, sudoku_ultimate[2]),
+			new Achievement(Common.package_name + ".sudoku_ultimateEasy", 1, sudoku_ultimate[0]),
+			new Achievement(Common.package_name + ".sudoku_ultimateMedium", 1, sudoku_ultimate[1]),
+			new Achievement(Common.package_name + ".sudoku_ultimateHard", 1, sudoku_ultimate[2]),
 		};
 		
 		// The leaderboard receives the running solve count as the score.

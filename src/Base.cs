@@ -87,8 +87,8 @@ public class Base
     {
         Sudoku t = new Sudoku(this.s, true);
         {
-            int i, s = t.cases.Length;
-            for (i = 0; i < s; i++)
+            int i, length = t.cases.Length;
+            for (i = 0; i < length; i++)
             {
                 if (this.empty.result[i] != 0)
                 {
@@ -97,35 +97,35 @@ public class Base
             }
         }
         if (assert) t.assert();
-        int min = -1;
-        int minvalue = 0;
+        int best = -1;
+        int bestvalue = 0;
         Perm perm = new Perm(t.cases.Length);
         {
-            int i, s = t.cases.Length;
-            for (i = 0; i < s; i++)
+            int i, length = t.cases.Length;
+            for (i = 0; i < length; i++)
             {
                 int j = perm.p(i);
-                if (t.cases[j].nvalide > minvalue && empty.result[j] == 0)
+                if (t.cases[j].nvalide > bestvalue && empty.result[j] == 0)
                 {
-                    minvalue = t.cases[j].nvalide;
-                    min = j;
+                    bestvalue = t.cases[j].nvalide;
+                    best = j;
                 }
             }
         }
         // If the best hidden cell has only one candidate, search again without the assert.
-        if (minvalue == 1 && assert)
+        if (bestvalue == 1 && assert)
             return important(false);
-        if (min != -1 && minvalue != 0)
-            return min;
+        if (best != -1 && bestvalue != 0)
+            return best;
 
         // Only reached when no hidden cell has any valid candidates. It picks a random cell that
         // is already shown, so it keeps looping if no cell is shown.
         do
         {
-            min = PRand.Next() % t.cases.Length;
+            best = PRand.Next() % t.cases.Length;
         }
-        while (this.empty.result[min] == 0);
-        return min;
+        while (this.empty.result[best] == 0);
+        return best;
     }
 
     public void toDifficulty(Difficulty d)

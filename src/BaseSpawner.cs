@@ -107,20 +107,20 @@ public class BaseSpawner : MonoBehaviour {
 
 	    while (true) {
     		if (prio != -1) {
-                Base bb = generateurs[prio];
+                Base generator = generateurs[prio];
                 // steplen is read by Future.Start, so raising it lets the priority mode advance
                 // more per frame.
-                bb.result.steplen = 15;
-                bb.empty.steplen = 15;
+                generator.result.steplen = 15;
+                generator.empty.steplen = 15;
                 bool next = generateurs[prio].step.MoveNext();
     			yield return next;
     		} else {
                 yield return false;
     		    for(int i = 0;i < generateurs.Length;++i) {
     	    		if (prio != -1) break;
-                    Base bb = generateurs[i];
-                    bb.result.steplen = 1;
-                    bb.empty.steplen = 1;
+                    Base generator = generateurs[i];
+                    generator.result.steplen = 1;
+                    generator.empty.steplen = 1;
                     if (generateurs[i].task != null) {
                         bool next = generateurs[i].step.MoveNext();
                         if (prio == -1) yield return next;

@@ -239,8 +239,8 @@ public class CaseScript : MonoBehaviour {
 
 		resetBorderAlpha();
 
-		foreach (UILabel lbl in propositions) {
-			lbl.depth = bgsprite.depth + 1000;
+		foreach (UILabel proposition in propositions) {
+			proposition.depth = bgsprite.depth + 1000;
 		}
 
         lbl.transform.localScale = scale;
@@ -366,10 +366,10 @@ public class CaseScript : MonoBehaviour {
 			if (lbl.enabled)
 				lbl.enabled = false;
 			this.nenabled = 0; 
-			foreach (UILabel lbl in this.propositions)
+			foreach (UILabel proposition in this.propositions)
 			{
-				if (lbl.enabled)
-					lbl.enabled = false;
+				if (proposition.enabled)
+					proposition.enabled = false;
 			}
 			this.savePref();
 			return;
@@ -390,11 +390,11 @@ public class CaseScript : MonoBehaviour {
 				this.lbl.enabled = true;
 			for (int i = 0; i < 9; ++i)
 			{
-				UILabel toppy = this.propositions[i];
-				toppy.alpha = 0;
-				if (toppy.enabled)
+				UILabel proposition = this.propositions[i];
+				proposition.alpha = 0;
+				if (proposition.enabled)
 				{
-					this.lbl.text = toppy.text;
+					this.lbl.text = proposition.text;
 					this.val = i+1;
 				}
 			}
@@ -403,10 +403,10 @@ public class CaseScript : MonoBehaviour {
 		{
 			if (this.lbl.enabled)
 				this.lbl.enabled = false;
-			foreach (UILabel lbl in this.propositions)
+			foreach (UILabel proposition in this.propositions)
 			{
-				if (lbl.alpha != 1)
-					lbl.alpha = 1;
+				if (proposition.alpha != 1)
+					proposition.alpha = 1;
 			}
 		}
 		this.savePref();

@@ -3,15 +3,15 @@ using UnityEngine;
 
 public class Perm
 {
-    int[] i;
+    int[] order;
     int n;
 
     public Perm(int n)
     {
         this.n = n;
-        i = new int[n];
+        order = new int[n];
         for (int ind = 0; ind < n; ++ind) 
-            i[ind] = ind;
+            order[ind] = ind;
         shuffle();
     }
 
@@ -22,15 +22,15 @@ public class Perm
             // Fisher-Yates: each slot swaps with a random slot at or after it. The modulo gives a
             // slight bias.
             int shuf = ind + (PRand.Next() % (n-ind)); // donc ca prend sur les suivants
-            int swap = i[ind];
-            i[ind] = i[shuf];
-            i[shuf] = swap;
+            int swap = order[ind];
+            order[ind] = order[shuf];
+            order[shuf] = swap;
         }
     }
 
     public int p(int index)
     {
-        return i[index];
+        return order[index];
     }
 
     public int Length

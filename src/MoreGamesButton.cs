@@ -18,14 +18,14 @@ public class MoreGamesButton : MonoBehaviour {
 		}
 		manager.PlayBtnSound(kind);
 		
-		StartCoroutine(on());
+		StartCoroutine(later());
 		// n only counts clicks, and nothing shown here reads it.
 		n++;
 	}
 	int n;
 	
 	//cette fonction attend la fin du son : s'il durait 2 seconde on attend 2.1 seconde
-	IEnumerator on (){
+	IEnumerator later (){
 		// The kind value indexes manager.audio, so the enum order must match that array.
 		yield return new WaitForSeconds(manager.audio[(int)kind].length+0.1f);
 		if(otherGames){

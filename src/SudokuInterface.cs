@@ -296,12 +296,12 @@ public class SudokuInterface : MonoBehaviour {
 	}
 
 	
-	public void add_historique(int indice, int val, bool b){
+	public void add_historique(int indice, int val, bool forceHint){
 		if (demo) {
 			return;
 		}
 		historique_indice [historique_ptr] = indice;
-		historique_hint [historique_ptr] = b;
+		historique_hint [historique_ptr] = forceHint;
 		historique_val [historique_ptr] = val;
 		historique_ptr++;
 		checkUndo ();

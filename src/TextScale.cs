@@ -55,42 +55,42 @@ public class TextScale : MonoBehaviour {
 		Vector2 v=label.relativeSize;
 		// 96 is the upper bound of the search and is used as-is when the pivot matches none of the
 		// cases.
-		float find=96;
+		float scale=96;
 		switch(label.pivot){
 		case UIWidget.Pivot.Bottom:
 			// For each pivot, the label corner or corners farthest from the pivot are tested, and
 			// the smaller of the scales that fit is kept.
-			find=Mathf.Min(this.find(0,96*fstRedim,new Vector3(v.x/2,v.y,1),7),this.find(0,96*fstRedim,new Vector3(-v.x/2,v.y,1),7));
+			scale=Mathf.Min(find(0,96*fstRedim,new Vector3(v.x/2,v.y,1),7),find(0,96*fstRedim,new Vector3(-v.x/2,v.y,1),7));
 			break;
 		case UIWidget.Pivot.BottomLeft:
-			find=this.find(0,96*fstRedim,new Vector3(v.x,v.y,1),7);
+			scale=find(0,96*fstRedim,new Vector3(v.x,v.y,1),7);
 			break;
 		case UIWidget.Pivot.BottomRight:
-			find=this.find(0,96*fstRedim,new Vector3(-v.x,v.y,1),7);
+			scale=find(0,96*fstRedim,new Vector3(-v.x,v.y,1),7);
 			break;
 		case UIWidget.Pivot.Center:
-			find=Mathf.Min(this.find(0,96*fstRedim,new Vector3(v.x/2,v.y/2,1),7),this.find(0,96*fstRedim,new Vector3(-v.x/2,-v.y/2,1),7));
+			scale=Mathf.Min(find(0,96*fstRedim,new Vector3(v.x/2,v.y/2,1),7),find(0,96*fstRedim,new Vector3(-v.x/2,-v.y/2,1),7));
 			break;
 		case UIWidget.Pivot.Left:
-			find=Mathf.Min(this.find(0,96*fstRedim,new Vector3(v.x,v.y/2,1),7),this.find(0,96*fstRedim,new Vector3(v.x,-v.y/2,1),7));
+			scale=Mathf.Min(find(0,96*fstRedim,new Vector3(v.x,v.y/2,1),7),find(0,96*fstRedim,new Vector3(v.x,-v.y/2,1),7));
 			break;
 		case UIWidget.Pivot.Right:
-			find=Mathf.Min(this.find(0,96*fstRedim,new Vector3(-v.x,v.y/2,1),7),this.find(0,96*fstRedim,new Vector3(-v.x,-v.y/2,1),7));
+			scale=Mathf.Min(find(0,96*fstRedim,new Vector3(-v.x,v.y/2,1),7),find(0,96*fstRedim,new Vector3(-v.x,-v.y/2,1),7));
 			break;
 		case UIWidget.Pivot.Top:
-			find=Mathf.Min(this.find(0,96*fstRedim,new Vector3(v.x/2,-v.y,1),7),this.find(0,96*fstRedim,new Vector3(-v.x/2,-v.y,1),7));
+			scale=Mathf.Min(find(0,96*fstRedim,new Vector3(v.x/2,-v.y,1),7),find(0,96*fstRedim,new Vector3(-v.x/2,-v.y,1),7));
 			break;
 		case UIWidget.Pivot.TopLeft:
-			find=this.find(0,96*fstRedim,new Vector3(v.x,-v.y,1),7);
+			scale=find(0,96*fstRedim,new Vector3(v.x,-v.y,1),7);
 			break;
 		case UIWidget.Pivot.TopRight:
-			find=this.find(0,96*fstRedim,new Vector3(-v.x,-v.y,1),7);
+			scale=find(0,96*fstRedim,new Vector3(-v.x,-v.y,1),7);
 			break;
 		}
 		// With a collider, relativeMargin acts as a scale factor; without one, it is a viewport
 		// margin used inside find.
-		if(collider!=null)find*=relativeMargin;
-		transform.localScale=(find)*Vector3.up+(find)*Vector3.right+Vector3.forward;
+		if(collider!=null)scale*=relativeMargin;
+		transform.localScale=(scale)*Vector3.up+(scale)*Vector3.right+Vector3.forward;
 		if(debug)Debug.Log("---------");
 		if(collider!=null)collider.enabled=colf;
 	}

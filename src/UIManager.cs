@@ -218,11 +218,11 @@ public class UIManager : MonoBehaviour
     }
 
 	void Start () {
-        UIRoot UIRoot = NGUITools.FindInParents<UIRoot>(gameObject);
+        UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
         // Off-screen positions are one screen width in UI units, so panels enter from the left and
         // leave to the right.
-        left = new Vector3(-Screen.width * UIRoot.pixelSizeAdjustment, 0, 0);
-        right = new Vector3(Screen.width * UIRoot.pixelSizeAdjustment, 0, 0);
+        left = new Vector3(-Screen.width * root.pixelSizeAdjustment, 0, 0);
+        right = new Vector3(Screen.width * root.pixelSizeAdjustment, 0, 0);
 
 		Common.track ("/Home/Start");
         // These masks are read once, here, and every later enableCamerasHomeGame restores these
@@ -687,12 +687,12 @@ public class UIManager : MonoBehaviour
         // The ad banner is shown only while in a game; pubShown makes sure each show or hide call
         // is sent once per change of state.
         common.canAsk4Rate = state == State.GoodJob;
-        bool b = state == State.InGame;
-        if (b && !pubShown) {
+        bool inGame = state == State.InGame;
+        if (inGame && !pubShown) {
             pubShown = true;
             PluginScript.Instance.showPub (0, 0, 0);
         }
-        if (!b && pubShown) {
+        if (!inGame && pubShown) {
             pubShown = false;
             PluginScript.Instance.hidePub (0);
         }

@@ -10,9 +10,9 @@ public class uiroot2 : MonoBehaviour {
 		foreach(UIRoot r in UIRoot.list){
 			// The height that keeps minWidth visible at this screen ratio, never less than
 			// minHeight. For example, 1920*640/1080 gives 1137.
-			int prpW=Screen.height*minWidth/Screen.width;
-			if(prpW<minHeight)prpW=minHeight;
-			r.manualHeight=prpW;
+			int height=Screen.height*minWidth/Screen.width;
+			if(height<minHeight)height=minHeight;
+			r.manualHeight=height;
 			r.scalingStyle=UIRoot.Scaling.FixedSize;
 		}
 	}
