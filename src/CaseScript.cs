@@ -139,10 +139,10 @@ public class CaseScript : MonoBehaviour {
         }
         pref = null;
 		nenabled = 0;
-		foreach (UILabel uilblprop in propositions) {
-			uilblprop.color = Color.black;
-			uilblprop.alpha = 1;
-			uilblprop.enabled = false;
+		foreach (UILabel proposition in propositions) {
+			proposition.color = Color.black;
+			proposition.alpha = 1;
+			proposition.enabled = false;
 		}
 		locked = false;
 		setZoneIndex(-1);
